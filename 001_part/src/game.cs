@@ -664,14 +664,14 @@ public class game : MonoBehaviour
 		if (!started) return;
 
 		// Stuck check: for every non-empty cell, compare with its right neighbour and the cell
-		// above. Any match means a move is left. Row 0 is only checked through the row below it.
+		// above. Any match means a move is left. Row 0 has no cell above it.
 		for (int i = 0; i < w - 1; i++)
 		{
-			for (int j = h - 1; j > 0; j--)
+			for (int j = h - 1; j >= 0; j--)
 			{
 				int k = i + j * w;
 				if (_field[k] > 0)
-					if (_field[k] == _field[k + 1] || _field[k] == _field[k - w]) return;
+					if (_field[k] == _field[k + 1] || (j > 0 && _field[k] == _field[k - w])) return;
 			}
 		}
 		for (int j = h - 1; j > 0; j--)
@@ -712,11 +712,11 @@ public class game : MonoBehaviour
 				if (bomb.IsActive())
 				{
 					bomb.Use();
-					SND.play(2);
+					MUI_Sound.Play(2);
 				}
 				else
 				{
-					SND.play(1);
+					MUI_Sound.Play(1);
 				}
 				HideNextScore();  
 				
@@ -760,7 +760,7 @@ public class game : MonoBehaviour
 					}
 					SetScoreToBlocks();
 					CheckBonus(color);
-					SND.play(0);
+					MUI_Sound.Play(0);
 					PrintNextScore();  
 				}
 				else
@@ -773,7 +773,7 @@ public class game : MonoBehaviour
 						{
 							CreateUndo();
 							ClearSelection();
-							SND.play(1);
+							MUI_Sound.Play(1);
 							swaper.Use();
 							SwapBlocks(swapStartIndex, i);
 							swapStartIndex = -1;
@@ -799,7 +799,7 @@ public class game : MonoBehaviour
 					{
 						bomb.On();
 						llscore = 0;
-						SND.play(0);
+						MUI_Sound.Play(0);
 						block[i].SelectBomb();
 					}
 					else

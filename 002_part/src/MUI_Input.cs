@@ -314,7 +314,7 @@ public class MUI_Input : MonoBehaviour {
 			{
 				hitPointMUI = hit.point;
 
-				MUIObject.SendMessage("MoveSlider", SendMessageOptions.DontRequireReceiver);
+				hit.collider.gameObject.SendMessage("MoveSlider", SendMessageOptions.DontRequireReceiver);
 			}
 			else if (up && MUIObject == hit.collider.gameObject)
 			{
