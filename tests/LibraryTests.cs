@@ -94,6 +94,16 @@ public class LibraryTests
 		Assert.Contains("[level \"13 locked\"] tap 115 575", Host.Show());
 		Host.Run("drag 300 400 100 400");
 		Assert.Equal(-11f, root.position.x);
+		// A pager that starts away from the origin snaps to a step from its own start.
+		MUI_Scroll other = new GameObject("other").AddComponent<MUI_Scroll>();
+		other.transform.position = new Vector3(3, 1, 0);
+		other.stepX = 11;
+		other.size = new Vector2(55, 0);
+		other.startOffset = new Vector2(-27.5f, 0);
+		other.speed = 16;
+		Host.Run("drag 450 400 50 400");
+		Assert.Equal(-8f, other.transform.position.x);
+		Assert.Equal(1f, other.transform.position.y);
 	}
 
 	[Fact]

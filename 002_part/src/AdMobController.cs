@@ -76,6 +76,8 @@ public class AdMobController : MonoBehaviour
 			return;
 		}
 
+		// A banner already shown under this id is hidden first, or it could never be hidden.
+		HideBanner(id);
 		BannerParams b = banners[id];
 		// Position goes as its int flag value, and margin as left, top, right, bottom.
 		joBanners[id] = new AndroidJavaObject(

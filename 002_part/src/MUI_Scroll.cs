@@ -76,10 +76,10 @@ public class MUI_Scroll : MonoBehaviour
         }
         else if ( scroll && stepX>0 )
         {
-            newPos = transform.localPosition - orgPos;
-            // Rounds to the nearest step: with stepX 1, an offset of 2.7 becomes 3. y is kept as
-            // is.
-            newPos.x = Mathf.RoundToInt(newPos.x / stepX) * stepX;
+            newPos = transform.localPosition;
+            // Rounds the offset from the start to the nearest step: with stepX 1, an offset of 2.7
+            // becomes 3. y is kept as is.
+            newPos.x = orgPos.x + Mathf.RoundToInt((newPos.x - orgPos.x) / stepX) * stepX;
             scrollToNewPos = true;
 
         }
