@@ -140,8 +140,8 @@ public static class Host
 
 	static void Board(StringBuilder s, Camera cam)
 	{
-		int w = (int)game.w_arr[game.currentLevel % 12];
-		int h = (int)game.h_arr[game.currentLevel % 12];
+		int w = game.w_arr[game.currentLevel % 12];
+		int h = game.h_arr[game.currentLevel % 12];
 		float left = Math.Max(0, (8 - w) / 2f);
 		string[] cells = Enumerable.Repeat(".", w * h).ToArray();
 		foreach (FlyingBlock b in UnityEngine.Object.FindObjectsOfType(typeof(FlyingBlock)).Cast<FlyingBlock>())

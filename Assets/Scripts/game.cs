@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class game : MonoBehaviour
@@ -46,9 +45,9 @@ public class game : MonoBehaviour
 	private int[] hiScore;
 	
 	[NonSerialized]
-	public static UnityScript.Lang.Array w_arr = new UnityScript.Lang.Array(new object[] {5, 5, 5, 6, 6, 6, 7, 7, 7, 8, 8, 8});
+	public static int[] w_arr = {5, 5, 5, 6, 6, 6, 7, 7, 7, 8, 8, 8};
 	[NonSerialized]
-	public static UnityScript.Lang.Array h_arr = new UnityScript.Lang.Array(new object[] {6, 8, 9, 6, 8, 10, 8, 9, 10, 8, 9, 10});
+	public static int[] h_arr = {6, 8, 9, 6, 8, 10, 8, 9, 10, 8, 9, 10};
 		
 	private int firstcolor;
 	
@@ -306,8 +305,8 @@ public class game : MonoBehaviour
 		if (colors > 8)colors = 8;
 		
 		firstcolor = game.currentLevel % 8;
-		w = (int)w_arr[game.currentLevel % 12];
-		h = (int)h_arr[game.currentLevel % 12];
+		w = w_arr[currentLevel % 12];
+		h = h_arr[currentLevel % 12];
 		// Base share per colour before the 1.5 factor; four colours use 2/7 rather than 1/4, and
 		// eight or more fall to the default of 1/colors.
 		float p = 1.0f / (10 * colors);
