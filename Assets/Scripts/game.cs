@@ -165,7 +165,6 @@ public class game : MonoBehaviour
 		started = false;
 		stars = 0; 
 		// level[] holds 0 = locked, 1 = open, and 2..4 = open with 1..3 stars.
-		int l0 = Mathf.Max(0, level[currentLevel] - 1);
 		if (goal3 > 0 && score >= goal3)
 		{
 			stars = 3;
@@ -251,13 +250,13 @@ public class game : MonoBehaviour
 		{
 			// The saved value is colon-separated; its trailing colon adds one empty piece, which
 			// the GAME.levels bound skips.
-			string[] sa = saved.Split((":")[0]);
+			string[] sa = saved.Split(':');
 			for (int i = 0; i < GAME.levels && i < sa.Length; i++) level[i] = int.Parse(sa[i]);
 		}
 		saved = PlayerPrefs.GetString("savegame2");
 		if (! string.IsNullOrEmpty(saved))
 		{
-			string[] sa = saved.Split((":")[0]);
+			string[] sa = saved.Split(':');
 			for (int i = 0; i < GAME.levels && i < sa.Length; i++) hiScore[i] = int.Parse(sa[i]);
 		}
 		Restart();
@@ -265,11 +264,9 @@ public class game : MonoBehaviour
 		// The button texture holds eight colours side by side, 0.125 of its width apart, and
 		// colour values start at 1.
 		float xofs = 0.125f * (bonusColor - 1);
-		Vector2 _temp1 = bonusColorButton.renderer.material.mainTextureOffset;
-		float _temp2 = xofs;
-		_temp1.x = _temp2;
-		Vector2 _temp3 = _temp1;
-		bonusColorButton.renderer.material.mainTextureOffset = _temp3;
+		Vector2 offset = bonusColorButton.renderer.material.mainTextureOffset;
+		offset.x = xofs;
+		bonusColorButton.renderer.material.mainTextureOffset = offset;
 		
 		textLevel.text = string.Empty + (currentLevel + 1);
 		textLevel.gameObject.SendMessage("Calculate");
@@ -518,9 +515,7 @@ public class game : MonoBehaviour
 	public virtual bool  MoveColumn( int k,  int dir)
 	{
 		if (! CanMoveColumn(k, dir)) return false;
-		{
-			runMovement = true;
-		}
+		runMovement = true;
 		int i = w * h - w + k;
 		for (int j = 0; j < h; j ++)
 		{
@@ -815,7 +810,7 @@ public class game : MonoBehaviour
 	
 	public virtual void  PrintNextScore()
 	{
-		textScorePlus.text = string.Empty + "+" + (llscore*llscore*bonus*bonusColorValue);
+		textScorePlus.text = "+" + (llscore*llscore*bonus*bonusColorValue);
 		textScoreBonus.text = string.Empty;
 		
 		if (bonus> 1) textScoreBonus.text += Trl.Get("tBonus") + " x" + bonus + "\n";
@@ -961,8 +956,6 @@ public class game : MonoBehaviour
 			}
 		}
 	}
-
-	public void Main() {}
 }
 
 [Serializable]

@@ -44,24 +44,22 @@ public class menu : MonoBehaviour
 		if (! string.IsNullOrEmpty(saved))
 		{
 			// Same save format as the game scene: one colon-separated value per level.
-			string[] sa = saved.Split((":")[0]);
+			string[] sa = saved.Split(':');
 			for (int i = 0; i < GAME.levels && i < sa.Length; i++) level[i] = int.Parse(sa[i]);
 		}
 		saved = PlayerPrefs.GetString("savegame2");
 		if (! string.IsNullOrEmpty(saved))
 		{
-			string[] sa = saved.Split((":")[0]);
+			string[] sa = saved.Split(':');
 			for (int i = 0; i < GAME.levels && i < sa.Length; i++) hiScore[i] = int.Parse(sa[i]);
 		}
 		CreateButtons();
 		// Scroll to the page of the current level; each 12-level page sits pageSpace units to the
 		// right of the previous one.
 		int pageOffset = -(game.currentLevel / 12) * pageSpace;
-		Vector3 _temp1 = root.transform.position;
-		float _temp2 = pageOffset;
-		_temp1.x = _temp2;
-		Vector3 _temp3 = _temp1;
-		root.transform.position = _temp3;
+		Vector3 position = root.transform.position;
+		position.x = pageOffset;
+		root.transform.position = position;
 	}
 	
 	public virtual void  CreateButtons()
@@ -93,8 +91,6 @@ public class menu : MonoBehaviour
 		// page titles are made.
 		Destroy(textPrefab);
 	}
-
-	public void Main() {}
 }
 
 [Serializable]

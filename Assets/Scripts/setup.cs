@@ -12,6 +12,4 @@ public class setup : MonoBehaviour
 	public int fieldBottom = 720;
 	public int menuBottomTextY = 774;
 	public int menuTopTextY = 40;
-	
-	public void Main() {}
 }
