@@ -66,7 +66,7 @@ public class MUI_Scroll : MonoBehaviour
 
             // Pixels are divided by screen height, so the same fraction of the screen scrolls the
             // same distance. 108 pixels at 1080 high with speed 5 gives 0.5 units.
-            pos += (Vector3)d * speed / Screen.height;
+            pos += d * speed / Screen.height;
 
             pos.x = Mathf.Clamp(pos.x, center.x - size.x, center.x + size.x);
             pos.y = Mathf.Clamp(pos.y, center.y - size.y, center.y + size.y);

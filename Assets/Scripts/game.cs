@@ -132,7 +132,7 @@ public class game : MonoBehaviour
 	
 	public virtual void  PlayNext()
 	{
-		currentLevel = (int)Mathf.Min(currentLevel + 1, GAME.levels - 1);
+		currentLevel = Mathf.Min(currentLevel + 1, GAME.levels - 1);
 		Application.LoadLevel("loading");
 	}
 	
@@ -229,7 +229,7 @@ public class game : MonoBehaviour
 		blockPrefab = (GameObject)Resources.Load("blockPrefab");
 		
 		// 72 / (3*4) - 1 = 5, the index of the last menu page.
-		lastMenuScreen = (int)Mathf.Floor(GAME.levels / (MENU.cols * MENU.rows) - 1);
+		lastMenuScreen = GAME.levels / (MENU.cols * MENU.rows) - 1;
 		
 		bomb.Init();
 		swaper.Init();
@@ -298,7 +298,7 @@ public class game : MonoBehaviour
 	{
 		// One more colour every 12 levels, capped at 8; firstcolor rotates the palette so
 		// neighbouring levels start on different colours.
-		colors = (int)(3 + Mathf.Floor(game.currentLevel / 12));
+		colors = 3 + currentLevel / 12;
 		if (colors > 8)colors = 8;
 		
 		firstcolor = game.currentLevel % 8;
@@ -401,7 +401,7 @@ public class game : MonoBehaviour
 			}			
 			GameObject go = (GameObject)Instantiate(blockPrefab, Vector3.zero, Quaternion.identity);
 			go.transform.parent = r.transform;
-			block[i] = (FlyingBlock)go.GetComponent(typeof(FlyingBlock));
+			block[i] = go.GetComponent<FlyingBlock>();
 			
 			block[i].Init(i, _field[i], _field[i] == bonusColor);
 			
@@ -835,7 +835,7 @@ public class game : MonoBehaviour
 			}
 			else
 			{
-				FlyingBlock fb = (FlyingBlock)MUI_Input.hitObject.GetComponent(typeof(FlyingBlock));
+				FlyingBlock fb = MUI_Input.hitObject.GetComponent<FlyingBlock>();
 				if (fb) ClickOnBlock(fb.id);
 			}
 		}

@@ -75,7 +75,7 @@ public class menu : MonoBehaviour
 			y = 11 - 2.5f * ((i % 12) / 3);
 			go = (GameObject)Instantiate(buttonPrefab, new Vector3(x, y, - 3), Quaternion.identity);
 			go.transform.parent = root.transform;
-			button[i] = (MissionButton)go.GetComponent(typeof(MissionButton));
+			button[i] = go.GetComponent<MissionButton>();
 			button[i].Init(i, level[i]);
 		}
 		for (int i = 0; i < 6; i++)
@@ -85,7 +85,7 @@ public class menu : MonoBehaviour
 			y = 12.26f;
 			go = (GameObject)Instantiate(textPrefab, new Vector3(x, y, - 3), Quaternion.identity);
 			go.transform.parent = root.transform;
-			((TextMesh)go.GetComponent(typeof(TextMesh))).text = Trl.Get("tDif" + (1 + i));
+			go.GetComponent<TextMesh>().text = Trl.Get("tDif" + (1 + i));
 		}
 		// The prefab is a scene object used only as a template, so it is removed after the six
 		// page titles are made.
