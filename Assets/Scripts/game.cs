@@ -360,8 +360,8 @@ public class game : MonoBehaviour
 		_undos = 0;
 		bonus = 1;
 		stars = 0;
-		// The grid is centred in a board 8 columns wide; offsety puts row 0 at the top.
-		offsetx = Mathf.Max(0, (8 - w) / 2.0f);
+		// The grid is centred in a board maxw columns wide; offsety puts row 0 at the top.
+		offsetx = Mathf.Max(0, (maxw - w) / 2.0f);
 		offsety = h - 1;
 		
 		//?warning: generator can't guarantee pairing

@@ -71,8 +71,8 @@ public class menu : MonoBehaviour
 		{
 			
 			// Levels are laid out 3 per row and 4 rows per page, with 12 levels per page.
-			x = (i % 3) * 2.5f + (i / 12) * pageSpace;
-			y = 11 - 2.5f * ((i % 12) / 3);
+			x = (i % MENU.cols) * 2.5f + (i / 12) * pageSpace;
+			y = 11 - 2.5f * ((i % 12) / MENU.cols);
 			go = (GameObject)Instantiate(buttonPrefab, new Vector3(x, y, - 3), Quaternion.identity);
 			go.transform.parent = root.transform;
 			button[i] = go.GetComponent<MissionButton>();
