@@ -38,15 +38,12 @@ public class game : MonoBehaviour
 	private int h;
 	private int colors;
 	
-	[NonSerialized]
 	public static int currentLevel;
 	
 	private int[] level;
 	private int[] hiScore;
 	
-	[NonSerialized]
 	public static int[] w_arr = {5, 5, 5, 6, 6, 6, 7, 7, 7, 8, 8, 8};
-	[NonSerialized]
 	public static int[] h_arr = {6, 8, 9, 6, 8, 10, 8, 9, 10, 8, 9, 10};
 		
 	private int firstcolor;
@@ -306,7 +303,7 @@ public class game : MonoBehaviour
 		h = h_arr[currentLevel % 12];
 		// Base share per colour before the 1.5 factor; four colours use 2/7 rather than 1/4, and
 		// eight or more fall to the default of 1/colors.
-		float p = 1.0f / (10 * colors);
+		float p;
 		switch (colors)
 		{
 			case 3:
@@ -325,7 +322,7 @@ public class game : MonoBehaviour
 				p = 1.0f / 7;
 				break;
 			default:
-				p = 10.0f / (10 * colors);
+				p = 1.0f / colors;
 				break;
 		}
 		p *= 1.5f;
@@ -678,12 +675,12 @@ public class game : MonoBehaviour
 		EndGame(false);
 	}
 	
-	public virtual void  CheckBonus( object color)
+	public virtual void  CheckBonus( int color)
 	{
 		bonus = 1;
 		for (int i = 0; i < w * h; i ++)
 		{
-			if (object.Equals(color, _field[i]) && (_sel[i] == 0))
+			if (_field[i] == color && (_sel[i] == 0))
 			{
 				return;
 			}
@@ -961,9 +958,7 @@ public class game : MonoBehaviour
 [Serializable]
 public class GAME
 {
-	[NonSerialized]
 	public static int levels = 72;
 	
-	[NonSerialized]
 	public static int dropPrice;
 }

@@ -96,18 +96,13 @@ public class menu : MonoBehaviour
 [Serializable]
 public class MENU
 {
-	[NonSerialized]
 	public static int iconSize = 96;
 	
-	[NonSerialized]
 	public static int cols = 3;
 	
-	[NonSerialized]
 	public static int rows = 4;
 
-	[NonSerialized]
 	public static int maxlevels = 72;
 	
-	[NonSerialized]
 	public static bool gendata = true;
 }
