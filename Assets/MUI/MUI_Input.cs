@@ -23,7 +23,7 @@ public class MUI_Input : MonoBehaviour {
     private Vector2 tapPos;
     private bool tap;
     private Vector2 dragStart;
-    private int dragTreshold = 4;
+    private int dragThreshold = 4;
 
     private bool fDown = false;
 
@@ -40,8 +40,8 @@ public class MUI_Input : MonoBehaviour {
         // The threshold is compared with sqrMagnitude, so it is stored squared: at 1080 pixels
         // high, 1080 / 80 = 13 and 13 * 13 = 169. Screens under 160 pixels high get the floor of
         // 4, which is 2 pixels.
-        dragTreshold = Screen.height / 80;
-        dragTreshold = Mathf.Max(dragTreshold * dragTreshold, 4);
+        dragThreshold = Screen.height / 80;
+        dragThreshold = Mathf.Max(dragThreshold * dragThreshold, 4);
     }
 
     /// <summary>
@@ -143,7 +143,7 @@ public class MUI_Input : MonoBehaviour {
 			{
 				// drag check
 				vDrag = Input.GetTouch(0).position - dragStart;
-				if (!drag && vDrag.sqrMagnitude >= dragTreshold) // start drag check
+				if (!drag && vDrag.sqrMagnitude >= dragThreshold) // start drag check
 				{
 					drag = true;
 					vDrag = Vector2.zero;
@@ -170,7 +170,7 @@ public class MUI_Input : MonoBehaviour {
 		else if( Input.GetMouseButton(0) )
 		{
 			vDrag = (Vector2)Input.mousePosition - dragStart;
-			if (!drag && vDrag.sqrMagnitude > dragTreshold)
+			if (!drag && vDrag.sqrMagnitude > dragThreshold)
             {
                 drag = true;
                 vDrag = Vector2.zero;

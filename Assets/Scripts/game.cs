@@ -29,7 +29,7 @@ public class game : MonoBehaviour
 	private bool runMovement;
 	private float speed;
 	private int score;
-	private int llscore;
+	private int groupSize;
 	
 	private float offsetx;
 	private float offsety;
@@ -353,7 +353,7 @@ public class game : MonoBehaviour
 	public virtual void  CreateField()
 	{
 		score = 0;
-		llscore = 0;
+		groupSize = 0;
 		_undos = 0;
 		bonus = 1;
 		stars = 0;
@@ -447,7 +447,7 @@ public class game : MonoBehaviour
 		score = _undoscore[_undos];
 		bomb.Set(_undobomb[_undos]);
 		swaper.Set(_undoswap[_undos]);
-		llscore = 0;
+		groupSize = 0;
 		int c = w * h * _undos;
 		for (int i = 0; i < w * h; i ++)
 		{
@@ -540,7 +540,7 @@ public class game : MonoBehaviour
 		if (block[index])block[index].Select();
 		int x = index % w;
 		int y = index / w;
-		llscore ++;
+		groupSize ++;
 		if (x < w - 1 && _field[index + 1] == color && _sel[index + 1] == 0)
 		{
 			SelectBlock(index + 1, color);
@@ -561,7 +561,7 @@ public class game : MonoBehaviour
 	
 	public virtual void  RemoveSelectedBlocks()
 	{
-		llscore = 0;
+		groupSize = 0;
 		for (int i = 0; i < w * h; i ++)
 		{
 			if (_sel[i] != 0)
@@ -570,7 +570,7 @@ public class game : MonoBehaviour
 				block[i] = null;
 				
 				_sel[i] = 0;
-				llscore ++;
+				groupSize ++;
 				_field[i] = 0;
 			}
 		}
@@ -586,12 +586,12 @@ public class game : MonoBehaviour
 				block[i].Deselect();
 			}
 		}
-		llscore = 0;
+		groupSize = 0;
 	}
 	
 	public virtual void  SetScoreToBlocks()
 	{
-		string s = string.Empty + llscore;
+		string s = string.Empty + groupSize;
 		for (int i = 0; i < w * h; i ++)
 		{
 			if (_sel[i] > 0 && (block[i]) && block[i].gameObject)
@@ -645,9 +645,9 @@ public class game : MonoBehaviour
 	
 	public virtual void  CheckCleared()
 	{
-		int ii = 0;
-		for (int i = 0; i < w * h; i++) ii += _field[i];
-		if (ii == 0) EndGame(true);
+		int sum = 0;
+		for (int i = 0; i < w * h; i++) sum += _field[i];
+		if (sum == 0) EndGame(true);
 	}
 	
 	public virtual void  CheckFailed()
@@ -720,10 +720,10 @@ public class game : MonoBehaviour
 				
 				// Score grows with the square of the group size: 4 blocks of the star colour with
 				// no bonus give 4*4*1*2 = 32.
-				score += llscore * llscore * bonus * bonusColorValue;
+				score += groupSize * groupSize * bonus * bonusColorValue;
 				PrintScore();
 				
-				llscore = 0;
+				groupSize = 0;
 				ClearSelection();
 				
 				// Clearing is checked first; EndGame clears started, so CheckFailed then returns
@@ -737,12 +737,12 @@ public class game : MonoBehaviour
 				ClearSelection();
 				HideNextScore();
 				int color = _field[i];
-				llscore = 0;
+				groupSize = 0;
 				SelectBlock(i, color);
 				
 				bonusColorValue = color != bonusColor ? 1 : 2;
 				
-				if (llscore > 1)
+				if (groupSize > 1)
 				{
 					swapStartIndex = -1;
 					if (bomb.IsActive())
@@ -789,14 +789,14 @@ public class game : MonoBehaviour
 					if (bomb.Exist())
 					{
 						bomb.On();
-						llscore = 0;
+						groupSize = 0;
 						MUI_Sound.Play(0);
 						block[i].SelectBomb();
 					}
 					else
 					{
 						bonus = 1;
-						llscore = 0;
+						groupSize = 0;
 						_sel[i] = 0;
 						block[i].Deselect();
 					}
@@ -807,7 +807,7 @@ public class game : MonoBehaviour
 	
 	public virtual void  PrintNextScore()
 	{
-		textScorePlus.text = "+" + (llscore*llscore*bonus*bonusColorValue);
+		textScorePlus.text = "+" + (groupSize*groupSize*bonus*bonusColorValue);
 		textScoreBonus.text = string.Empty;
 		
 		if (bonus> 1) textScoreBonus.text += Trl.Get("tBonus") + " x" + bonus + "\n";
